@@ -173,12 +173,12 @@ public class EventManager : MonoBehaviour
                         neighbors = GetSticked(_selected.transform.position, wayTo[0]);
                     }
                 }
-            }
 
-            if (clickPos == new Vector2(_selected.transform.position.x, _selected.transform.position.y))
-            {
-                moving = false;
-                _selected = null;
+                if (clickPos == new Vector2(_selected.transform.position.x, _selected.transform.position.y))
+                {
+                    moving = false;
+                    _selected = null;
+                }
             }
         }
     }
