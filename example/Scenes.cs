@@ -147,6 +147,8 @@ public static class Scenes
         em.spawnColors = colors.ToList();
         em.spawnCount = counts.ToList();
         em.stepsForGold = 3;
+        // 0.125 a step adds up exactly, so a slide and the cubes trailing it land on whole cells together.
+        em.moveSpeed = 6.25f;
         em.whatStops = 1 << Walls;
         em.cubes = 1 << Cubes;
         em.glass = 1 << Glass;

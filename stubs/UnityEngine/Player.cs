@@ -101,7 +101,7 @@ namespace UnityEngine
                 if (ui.GetComponent<RawImage>() is RawImage raw && raw) s.Append(" texture " + raw.texture?.name);
                 if (ui.GetComponent<Button>() is Button button && button && !button.interactable) s.Append(" (disabled)");
                 if (ui.GetComponent<CanvasGroup>() is CanvasGroup group && group) s.Append(" alpha " + Mathf.Format(group.alpha));
-                if (ui.transform.localScale.x != 1) s.Append(" scale " + Mathf.Format(ui.transform.localScale.x));
+                if (Mathf.Format(ui.transform.localScale.x) != "1") s.Append(" scale " + Mathf.Format(ui.transform.localScale.x));
                 s.AppendLine();
             }
             foreach (AudioSource audio in Engine.objects.Where(o => o.Live).Select(o => o.GetComponent<AudioSource>()).Where(a => a && a.isPlaying))
