@@ -143,6 +143,11 @@ public static class Scenes
         Ui("Colour", slot.transform);
         Label("Count", slot.transform).color = Color.black;
 
+        // Made before the EventManager, so a level opened paused disables it before its Start runs.
+        GameObject pauser = Make("Pauser", null, UiSpot);
+        StatusChecker status = pauser.AddComponent<StatusChecker>();
+        PauseButtons pause = pauser.AddComponent<PauseButtons>();
+        Buttons buttons = pauser.AddComponent<Buttons>();
         EventManager em = Make("EventManager", null, UiSpot).AddComponent<EventManager>();
         em.spawnColors = colors.ToList();
         em.spawnCount = counts.ToList();
@@ -180,10 +185,6 @@ public static class Scenes
         em.movesText = Label("Moves", null).gameObject;
         em.movesText.SetActive(false);
 
-        GameObject pauser = Make("Pauser", null, UiSpot);
-        StatusChecker status = pauser.AddComponent<StatusChecker>();
-        PauseButtons pause = pauser.AddComponent<PauseButtons>();
-        Buttons buttons = pauser.AddComponent<Buttons>();
         status.eventManager = pause.eventManager = buttons.eventManager = em.gameObject;
         pause.pauser = buttons.pauser = pauser;
         pause.transitor = buttons.transitor = transitor;

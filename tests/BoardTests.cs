@@ -207,6 +207,7 @@ public class BoardTests
         Assert.Equal("Three stars", Player.Find("Stars").GetComponent<UnityEngine.UI.Image>().sprite.name);
         Player.Run(3);
         Assert.Equal(2, Scene);
+        Assert.True(Shown("Top Buttons"));
 
         Spawn("Colour#1", 0, 2);
         Spawn("Colour", 0, 0);
