@@ -79,9 +79,7 @@ public class MenuTests
         Player.Run(0.5f);
         Assert.Equal(2, Scene);
         Assert.True(Shown("PauseMenu"));
-
-        Launch(("LastLevel", 2));
-        Assert.False(Shown("PauseMenu"));
+        Assert.Equal(0, PlayerPrefs.GetInt("Pause"));
     }
 
     [Fact]

@@ -131,7 +131,7 @@ namespace UnityEngine
         {
             string dir = Path.Combine(AppContext.BaseDirectory, "Resources");
             string file = Directory.Exists(dir) ? Directory.GetFiles(dir, path + ".*").FirstOrDefault() : null;
-            return file == null ? null : new TextAsset(File.ReadAllText(file)) { name = path };
+            return file == null ? null : new TextAsset(File.ReadAllText(file));
         }
     }
 

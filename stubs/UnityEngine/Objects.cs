@@ -106,8 +106,7 @@ namespace UnityEngine
         internal GameObject go;
         public GameObject gameObject => go;
         public Transform transform => go.transform;
-        public override string name { get => go.name; set => go.name = value; }
-        internal override bool Dead => destroyed || go.destroyed;
+        internal override bool Dead => go.destroyed;
         public T GetComponent<T>() => go.GetComponent<T>();
     }
 
