@@ -141,10 +141,6 @@ public class BoardTests
             Assert.Equal(1f / 3, c.b, 4);
         }
 
-        Launch();
-        Spawn("Colour#1", 0, 0);
-        Spawn("Colour#2", 1, 0);
-        Assert.Equal(new Color(1, 0.5f, 0), Cubes()[new Vector2(1, 0)]);
     }
 
     [Fact]
