@@ -9,23 +9,17 @@ namespace UnityEngine
 {
     public class Collider2D : Behaviour
     {
-        internal virtual Vector2 Size => new Vector2(1, 1);
-
-        /// <summary>True when the circle around point meets this collider's box.</summary>
+        /// <summary>True when the circle around point meets this collider's 1 × 1 box.</summary>
         internal bool Meets(Vector2 point, float radius)
         {
             Vector3 c = transform.position;
-            float dx = Math.Max(Math.Abs(point.x - c.x) - Size.x / 2, 0);
-            float dy = Math.Max(Math.Abs(point.y - c.y) - Size.y / 2, 0);
+            float dx = Math.Max(Math.Abs(point.x - c.x) - 0.5f, 0);
+            float dy = Math.Max(Math.Abs(point.y - c.y) - 0.5f, 0);
             return dx * dx + dy * dy <= radius * radius;
         }
     }
 
-    public class BoxCollider2D : Collider2D
-    {
-        public Vector2 size = new Vector2(1, 1);
-        internal override Vector2 Size => size;
-    }
+    public class BoxCollider2D : Collider2D { }
 
     public static class Physics2D
     {

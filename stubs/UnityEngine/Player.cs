@@ -14,7 +14,6 @@ namespace UnityEngine
         public static void Boot(params Action[] buildList)
         {
             foreach (GameObject o in Engine.objects.Where(o => o.transform.parent == null).ToList()) Engine.DestroyNow(o);
-            Engine.objects.Clear();
             Engine.routines.Clear();
             Engine.invokes.Clear();
             Engine.destroyQueue.Clear();
