@@ -115,7 +115,7 @@ public class EventManager : MonoBehaviour
                         Instantiate(selectedAnimator, _selected.transform);
                     }
                 }
-                else if (_selected == null && Physics2D.OverlapCircle(new Vector2(Mathf.Round(clickPos.x), Mathf.Round(clickPos.y)), 0.2f, enter) && !Physics2D.OverlapCircle(new Vector2(Mathf.Round(clickPos.x), Mathf.Round(clickPos.y)), 0.2f, cubes))
+                else if (_selected == null && GUIRaycast.selectedCubeUI != null && Physics2D.OverlapCircle(new Vector2(Mathf.Round(clickPos.x), Mathf.Round(clickPos.y)), 0.2f, enter) && !Physics2D.OverlapCircle(new Vector2(Mathf.Round(clickPos.x), Mathf.Round(clickPos.y)), 0.2f, cubes))
                 {
                     WriteHistory();
                     CubeSpawner(clickPos);
@@ -127,6 +127,11 @@ public class EventManager : MonoBehaviour
                     clickPos = new Vector2(Mathf.Round(clickPos.x), Mathf.Round(clickPos.y));
                     if (!Physics2D.OverlapCircle(clickPos, 0.2f, whatStops)){
                         wayTo = Pathfinder(_selected.transform.position, clickPos);
+                        // An unreachable cell gives no path to it; the cube stays selected.
+                        if (wayTo[wayTo.Count - 1] != clickPos)
+                        {
+                            return;
+                        }
                         // Cubes chained to the moving one are found before the first step and
                         // recomputed after each step.
                         neighbors = GetSticked(_selected.transform.position, wayTo[0]);
@@ -186,7 +191,7 @@ public class EventManager : MonoBehaviour
     /// <summary>
     /// Greedy best-first search over unit grid steps toward finish. It returns cells from the first
     /// step through finish, excluding initial. If finish is unreachable, the loop exhausts the open
-    /// list and returns the last picked cell.
+    /// list and returns initial alone.
     /// </summary>
     private List<Vector2> Pathfinder(Vector2 initial, Vector2 finish)
     {
@@ -488,10 +493,10 @@ public class EventManager : MonoBehaviour
                 // converts back to (0.5,0,0.5).
                 float tempK = 1 - maxRGB;
 
-                // A pure black colour makes 1 - tempK zero, which yields NaN.
-                float tempR = (1 - iter.r - tempK) / (1 - tempK);
-                float tempG = (1 - iter.g - tempK) / (1 - tempK);
-                float tempB = (1 - iter.b - tempK) / (1 - tempK);
+                // Pure black is K1 alone; dividing by 1 - tempK would give NaN.
+                float tempR = tempK == 1 ? 0 : (1 - iter.r - tempK) / (1 - tempK);
+                float tempG = tempK == 1 ? 0 : (1 - iter.g - tempK) / (1 - tempK);
+                float tempB = tempK == 1 ? 0 : (1 - iter.b - tempK) / (1 - tempK);
                 
                 r += tempR;
                 g += tempG;

@@ -23,6 +23,7 @@ public class MainMenu : MonoBehaviour
     bool second;
     GameObject cubeClone;
     float time;
+    Color yellowColor;
 
     public GameObject cam;
     Vector3 cameraMoves = new Vector3(3.5f, 2.5f, -10);
@@ -60,6 +61,7 @@ public class MainMenu : MonoBehaviour
 
     void Start()
     {
+        yellowColor = yellowCube.GetComponent<SpriteRenderer>().color;
         Starter();
     }
     void FixedUpdate()
@@ -151,6 +153,8 @@ public class MainMenu : MonoBehaviour
         // These start points lead into the paths: yellow (1,0) into (0,0), purple (-2,1) into
         // (-1,1).
         yellowCube.transform.position = new Vector2(1, 0);
+        // Sticking turned the yellow cube orange.
+        yellowCube.GetComponent<SpriteRenderer>().color = yellowColor;
         purpleCube.transform.position = new Vector2(-2, 1);
         Starter();
     }

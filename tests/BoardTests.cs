@@ -101,6 +101,11 @@ public class BoardTests
         Assert.Equal(new Vector2(2, 0), Assert.Single(Cubes(), c => c.Key != new Vector2(2, 3) && c.Key != new Vector2(3, 0)).Key);
         Slide(new Vector2(2, 0), new Vector2(4, 0));
         Assert.Equal(new HashSet<Vector2> { new Vector2(2, 3), new Vector2(3, 0), new Vector2(4, 0) }, new HashSet<Vector2>(Cubes().Keys));
+        Click(4, 0);
+        Click(6, 1);
+        Click(4, 1);
+        Player.Run(1);
+        Assert.Contains(new Vector2(4, 1), Cubes().Keys);
 
         Click(-1, 2);
         Player.Run(0.5f);
@@ -193,6 +198,7 @@ public class BoardTests
     public void WinningSavesStarsUnlocksAndOpensTheNextScene()
     {
         Launch();
+        Click(1, 0);
         Spawn("Colour#1", 0, 0);
         Spawn("Colour#2", 1, 0);
         Slide(new Vector2(0, 0), new Vector2(4, 3));
