@@ -468,8 +468,6 @@ public class EventManager : MonoBehaviour
 
         if (colorsList.Count > 1)
         {
-            Color temp;
-            temp = default;
             float r = 0;
             float g = 0;
             float b = 0;
@@ -477,8 +475,6 @@ public class EventManager : MonoBehaviour
 
             foreach (Color iter in colorsList)
             {
-                // temp is accumulated but never read.
-                temp += iter;
                 float maxRGB = iter.r;
                 if (iter.r < iter.g)
                 {
