@@ -69,14 +69,14 @@ public class MainMenu : MonoBehaviour
         if(!spawned){
             spawned = true;
             // Spawns on one step and starts moving on the next.
-            cubeClone = Instantiate(cubePref, (Vector2)new Vector2(-1, -1), Quaternion.identity);
+            cubeClone = Instantiate(cubePref, new Vector2(-1, -1), Quaternion.identity);
             cubeClone.gameObject.GetComponent<SpriteRenderer>().color = Color.red;
         }else{
             if(!sticked){
                 if(firstWay.Count > 0){
                     // Inside FixedUpdate Time.deltaTime is the fixed step, so cubes move cubeSpeed
                     // units per second.
-                    cubeClone.transform.position = Vector2.MoveTowards ((Vector2)cubeClone.transform.position, firstWay[0], cubeSpeed * Time.deltaTime);
+                    cubeClone.transform.position = Vector2.MoveTowards (cubeClone.transform.position, firstWay[0], cubeSpeed * Time.deltaTime);
                     // Exact equality holds because MoveTowards lands exactly on the target once it
                     // is within one step.
                     if((Vector2)cubeClone.transform.position == firstWay[0])
@@ -94,11 +94,11 @@ public class MainMenu : MonoBehaviour
                     // Stops when either list empties, so the other cube may stop short of its last
                     // point.
                     if(secondWay.Count > 0 && firstWayAfterStick.Count > 0){                        
-                        cubeClone.transform.position = Vector2.MoveTowards ((Vector2)cubeClone.transform.position, firstWayAfterStick[0], cubeSpeed * Time.deltaTime);
+                        cubeClone.transform.position = Vector2.MoveTowards (cubeClone.transform.position, firstWayAfterStick[0], cubeSpeed * Time.deltaTime);
                         if((Vector2)cubeClone.transform.position == firstWayAfterStick[0])
                             firstWayAfterStick.RemoveAt(0);
 
-                        yellowCube.transform.position = Vector2.MoveTowards ((Vector2)yellowCube.transform.position, secondWay[0], cubeSpeed * Time.deltaTime);
+                        yellowCube.transform.position = Vector2.MoveTowards (yellowCube.transform.position, secondWay[0], cubeSpeed * Time.deltaTime);
                         if((Vector2)yellowCube.transform.position == secondWay[0])
                             secondWay.RemoveAt(0);
                     }else{
@@ -107,7 +107,7 @@ public class MainMenu : MonoBehaviour
                 }else{
                     if(!second){
                         if(thirdWay.Count > 0){
-                            purpleCube.transform.position = Vector2.MoveTowards ((Vector2)purpleCube.transform.position, thirdWay[0], cubeSpeed * Time.deltaTime);
+                            purpleCube.transform.position = Vector2.MoveTowards (purpleCube.transform.position, thirdWay[0], cubeSpeed * Time.deltaTime);
                             if((Vector2)purpleCube.transform.position == thirdWay[0])
                                 thirdWay.RemoveAt(0);
                         }else{
@@ -125,7 +125,7 @@ public class MainMenu : MonoBehaviour
         }
 
         //Camera Move
-        cam.transform.position = Vector3.MoveTowards ((Vector3)cam.transform.position, cameraMoves, cameraSpeed * Time.deltaTime);
+        cam.transform.position = Vector3.MoveTowards (cam.transform.position, cameraMoves, cameraSpeed * Time.deltaTime);
         // Alternates two sweeps: upper row from y 5.5 to 2.5, lower row from y -0.5 to -3.5, each
         // jumping back to x -4.5.
         if(cam.transform.position == cameraMoves){
