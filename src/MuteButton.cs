@@ -18,7 +18,7 @@ public class MuteButton : MonoBehaviour
 
     void OnEnable() {
         // Disabling stops a running Spinner, so the rotation is reset here.
-        transform.eulerAngles = transform.eulerAngles = new Vector3(0, 0, 0);
+        transform.eulerAngles = new Vector3(0, 0, 0);
     }
 
     public void Mute() {
