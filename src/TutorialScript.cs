@@ -43,7 +43,7 @@ public class TutorialScript : MonoBehaviour
         videoPlayer.GetComponent<RawImage>().texture = loading;
         videoPlayer.clip = videos[current];
         videoPlayer.transform.GetChild(0).gameObject.SetActive(true);
-        // Waits 30 frames before polling isPrepared, as the existing comment notes, against hangs.
+        // Waits 30 frames before polling isPrepared.
         for (int i=0;i<30;i++)
         {
             yield return null; //delay for preventing hangs
